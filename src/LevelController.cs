@@ -108,7 +108,7 @@ public class LevelController : MonoBehaviour
         textStartLevel.text = currentLevel.ToString();
         // The end label shows the next level number only when a level exists at that index;
         // otherwise it shows "F".
-        if (data.Level.Length >= currentLevel + 1)
+        if (data.Level.Length > currentLevel + 1)
             textEndLevel.text = (currentLevel + 1).ToString();
         else
             textEndLevel.text = "F";
