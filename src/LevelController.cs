@@ -121,9 +121,10 @@ public class LevelController : MonoBehaviour
         RenderSettings.fogColor = fogColors[currentLevel % fogColors.Length];
         RenderSettings.fogStartDistance = 0f;
         RenderSettings.fogEndDistance = GetCurrentLevel().fog;
-        // The levels listed here get a lighter tunnel tint of 0.4; all others get 0.1.
+        // The levels listed here, and those whose wrapped fog colour index is listed, get a lighter
+        // tunnel tint of 0.4; all others get 0.1.
         if (currentLevel == 0 || currentLevel == 2 || currentLevel == 5 || currentLevel == 6 || currentLevel == 10 || currentLevel == 11 || currentLevel == 12 || currentLevel == 14 ||
-         (fogColors.Length + currentLevel) == 0 || (fogColors.Length + currentLevel) == 2 || (fogColors.Length + currentLevel) == 5 || (fogColors.Length + currentLevel) == 6 || (fogColors.Length + currentLevel) == 10 || (fogColors.Length + currentLevel) == 11 || (fogColors.Length + currentLevel) == 12 || (fogColors.Length + currentLevel) == 14)
+         (currentLevel % fogColors.Length) == 0 || (currentLevel % fogColors.Length) == 2 || (currentLevel % fogColors.Length) == 5 || (currentLevel % fogColors.Length) == 6 || (currentLevel % fogColors.Length) == 10 || (currentLevel % fogColors.Length) == 11 || (currentLevel % fogColors.Length) == 12 || (currentLevel % fogColors.Length) == 14)
         {
             tunnel.SetColor("_Color", new Color(0.4f, 0.4f, 0.4f));
             tunnelProps.SetColor("_Color", new Color(0.4f, 0.4f, 0.4f));
@@ -457,8 +458,9 @@ public class LevelController : MonoBehaviour
     }
 
     /// <summary>
-    /// Every call reloads GameData, rereads currentLevel from PlayerPrefs, shows the saved plane
-    /// again and resets fillamount, so calling it each frame repeats all of that work.
+    /// Every call reloads GameData, rereads currentLevel from PlayerPrefs and resets fillamount,
+    /// so calling it each frame repeats all of that work. The saved plane is shown only while no
+    /// ship has been found yet.
     /// </summary>
     public Level GetCurrentLevel()
     {
@@ -466,7 +468,8 @@ public class LevelController : MonoBehaviour
         currentLevel = PlayerPrefs.GetInt("currentLevel", 0);
 
         gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameControllerScript>();
-        getCurrentShip();
+        if (ship == null)
+            getCurrentShip();
         fillamount = 0f;
         if (text.text != null)
         {

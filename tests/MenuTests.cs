@@ -145,6 +145,8 @@ public class MenuTests
         Assert.Equal(Ship.transform.position.z - 3f, S.mainCamera.transform.position.z);
 
         Run("click OnShop 3");
+        // A level look-up while a plane is previewed leaves the saved plane hidden and silent.
+        LevelScript.GetSpeedFactor();
         Assert.Same(S.players[2], Ship);
         Assert.True(S.players[2].GetComponent<AudioSource>().isPlaying);
         Assert.False(S.players[0].GetComponent<AudioSource>().isPlaying);
