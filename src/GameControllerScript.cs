@@ -613,7 +613,9 @@ public class GameControllerScript : MonoBehaviour
 
     public void GetNextLevel()
     {
-        PlayerPrefs.SetInt("currentLevel", PlayerPrefs.GetInt("currentLevel", 0) + 1);
+        // After the last level, marked "F", the last level is played again.
+        if (levelController.getData().Level.Length > PlayerPrefs.GetInt("currentLevel", 0) + 1)
+            PlayerPrefs.SetInt("currentLevel", PlayerPrefs.GetInt("currentLevel", 0) + 1);
 
         Application.LoadLevelAsync(Application.loadedLevel);
     }

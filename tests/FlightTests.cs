@@ -221,6 +221,9 @@ public class FlightTests
         PlayerPrefs.SetInt("currentLevel", 14);
         Run("click RestartGame");
         Assert.Equal("F", LevelScript.textEndLevel.text);
+        Run("click GetNextLevel");
+        Assert.Equal(14, PlayerPrefs.GetInt("currentLevel"));
+        Assert.Equal("F", LevelScript.textEndLevel.text);
     }
 
     [Fact]
