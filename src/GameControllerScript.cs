@@ -315,17 +315,17 @@ public class GameControllerScript : MonoBehaviour
                     return;
                 }
 
-                var hitCount2 = Physics.BoxCastNonAlloc(currentOrigin, m_HitExtents, Vector3.forward, m_CollisionBuffer, currentRotation, 1f, m_ObstacleMask);
-                bool zShake = true;
+                var grazeCount = Physics.BoxCastNonAlloc(currentOrigin, m_HitExtents, Vector3.forward, m_CollisionBuffer, currentRotation, 1f, m_ObstacleMask);
+                bool firstGraze = true;
 
-                for (int i = 0; i < hitCount2; i++)
+                for (int i = 0; i < grazeCount; i++)
                 {
 
                     ParticleSystem blast = GameObject.FindGameObjectWithTag("HitEffect").GetComponent<ParticleSystem>();
                     AudioSource blastSound = GameObject.FindGameObjectWithTag("HitEffect").GetComponent<AudioSource>();
 
-                    Vector3 m_ImpactPoint = m_CollisionBuffer[i].point;
-                    blast.gameObject.transform.position = m_ImpactPoint;
+                    Vector3 impactPoint = m_CollisionBuffer[i].point;
+                    blast.gameObject.transform.position = impactPoint;
 
                     if (PlayerPrefs.GetString("Sound", "On") == "On")
                     {
@@ -342,28 +342,28 @@ public class GameControllerScript : MonoBehaviour
                     // A graze pushes the plane 0.05 away from the impact side on x and snaps it
                     // there at once; the vibration fires only once per frame however many hits
                     // there are.
-                    m_PosBuffer.x += Mathf.Sign(currentOrigin.x - m_ImpactPoint.x) * 0.05f;
+                    m_PosBuffer.x += Mathf.Sign(currentOrigin.x - impactPoint.x) * 0.05f;
                     m_Transform.position = new Vector3(m_PosBuffer.x, currentOrigin.y, currentOrigin.z);
 
-                    if (zShake)
+                    if (firstGraze)
                     {
                         if (PlayerPrefs.GetString("Vibrate", "On") == "On")
                         {
                             Handheld.Vibrate();
                         }
-                        zShake = false;
+                        firstGraze = false;
                     }
                 }
 
-                zShake = true;
+                firstGraze = true;
                 hitCount = Physics.BoxCastNonAlloc(currentOrigin, m_BonusExtents, Vector3.forward, m_CollisionBuffer, currentRotation, 1f, m_BonusMask);
 
                 for (int i = 0; i < hitCount; i++)
                 {
                     AddCurrency(1);
                     ParticleSystem blast = GameObject.FindGameObjectWithTag("CoinGrab").GetComponent<ParticleSystem>();
-                    Vector3 m_ImpactPoint = m_CollisionBuffer[i].point;
-                    blast.gameObject.transform.position = m_ImpactPoint;
+                    Vector3 impactPoint = m_CollisionBuffer[i].point;
+                    blast.gameObject.transform.position = impactPoint;
                     blast.Clear();
                     blast.Play();
                     // The collected coin is hidden so the next casts cannot count it again, and it
