@@ -36,10 +36,10 @@ public class LevelController : MonoBehaviour
     float fillamount;
     float speed = 1f;
     int totalKm;
-    int NKm;
+    int flownKm;
     int remainingKm;
 
-    float Fvalue;
+    float shipZ;
     GameControllerScript gameController;
 
     [Header("Game Start")]
@@ -303,9 +303,9 @@ public class LevelController : MonoBehaviour
 
     public static Color ChangeColorBrightness(Color color, float correctionFactor)
     {
-        float red = (float)color.r;
-        float green = (float)color.g;
-        float blue = (float)color.b;
+        float red = color.r;
+        float green = color.g;
+        float blue = color.b;
 
         if (correctionFactor < 0)
         {
@@ -416,16 +416,16 @@ public class LevelController : MonoBehaviour
 
     void Update()
     {
-        // Once the ship's z passes totalKm, Fvalue stops updating, so this branch never runs again
+        // Once the ship's z passes totalKm, shipZ stops updating, so this branch never runs again
         // and the display stays on FINISH.
-        if (Fvalue <= totalKm)
+        if (shipZ <= totalKm)
         {
-            Fvalue = ship.transform.position.z;
-            NKm = (int)Fvalue;
-            remainingKm = totalKm - NKm;
+            shipZ = ship.transform.position.z;
+            flownKm = (int)shipZ;
+            remainingKm = totalKm - flownKm;
             // Integer division runs before the float store, so progress moves in whole percent
             // steps: 37 of 120 gives 3700 / 120 = 30, then 0.30.
-            fillamount = ((NKm * 100) / totalKm);
+            fillamount = ((flownKm * 100) / totalKm);
             fillamount = fillamount / 100;
             imgProgress.fillAmount = fillamount;
             textSpeed.text = remainingKm.ToString() + " MTR";
@@ -479,8 +479,7 @@ public class LevelController : MonoBehaviour
         }
 
         // Throws if currentLevel is not below the number of levels in GameData.
-        Level levelObject = data.Level[currentLevel];
-        return levelObject;
+        return data.Level[currentLevel];
     }
 
     public Level GetNextLevel()
